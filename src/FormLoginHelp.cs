@@ -4,6 +4,9 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Xml;
 using Library;
+using LibMyMessage;
+using LibInit;
+using LibLanguage;
 
 namespace Library
 {

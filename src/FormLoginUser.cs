@@ -7,6 +7,12 @@ using System.Xml;
 
 using System.Security.Cryptography;
 using System.Text;
+using LibProxy;
+using LibMyMessage;
+using DataNetUtil;
+using LibDatabase;
+using LibInit;
+using LibLanguage;
 
 namespace Library
 {

@@ -2,6 +2,8 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Xml;
+using LibInit;
+using LibLanguage;
 
 namespace Library
 {
