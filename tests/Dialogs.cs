@@ -50,11 +50,13 @@ namespace Tests
 			Directory.Delete(Outbox, true);
 		}
 
-		public void Sql(string t_sql, object o_value)
+		public void Sql(string t_sql, params object[] p_value)
 		{
+			// the test's own change of the service's data, values as @p0, @p1, ...
 			SqliteCommand cmd = Service.Connection.CreateCommand();
 			cmd.CommandText = t_sql;
-			cmd.Parameters.AddWithValue("@value", o_value);
+			for (int i = 0; i < p_value.Length; i++)
+				cmd.Parameters.AddWithValue("@p" + i, p_value[i]);
 			cmd.ExecuteNonQuery();
 		}
 

@@ -26,7 +26,7 @@ namespace Tests
 		[InlineData("bob at home", "The e-mail could not be sent.", 0)]
 		public void FoundAddressAsksTheServiceToMail(string t_address, string t_message, int i_mails)
 		{
-			Sql("UPDATE UserProfile SET PersonalEMail = @value WHERE LoginName = 'bob'", "bob at home");
+			Sql("UPDATE UserProfile SET PersonalEMail = @p0 WHERE LoginName = @p1", "bob at home", "bob");
 			LogIn(null, ClickHelp, Address(t_address), Ok, Cancel);
 			Assert.Equal(new[] { "FormLoginUser", "FormLoginHelp", t_message, "FormLoginUser" }, Seen);
 			string[] p_mail = Directory.GetFiles(Outbox, "*.eml");

@@ -9,7 +9,7 @@ namespace Tests
 	{
 		private void Subscribe(int i_days)
 		{
-			Sql("UPDATE UserProfile SET ServiceList = @value WHERE LoginName = 'ann'", "CALC=" + DateTime.Today.AddDays(i_days).ToString("yyyy-MM-dd"));
+			Sql("UPDATE UserProfile SET ServiceList = @p0 WHERE LoginName = @p1", "CALC=" + DateTime.Today.AddDays(i_days).ToString("yyyy-MM-dd"), "ann");
 		}
 
 		[Fact]
@@ -52,7 +52,7 @@ namespace Tests
 		[Fact]
 		public void RootUserSkipsTheChecks()
 		{
-			Sql("INSERT INTO UserProfile (MyGuid, Node, LoginName, LoginPass, IsDisabled) VALUES ('root', 'Root', 'root', @value, 1)", "root-pass");
+			Sql("INSERT INTO UserProfile (MyGuid, Node, LoginName, LoginPass, IsDisabled) VALUES (@p0, @p1, @p2, @p3, @p4)", "root", "Root", "root", "root-pass", 1);
 			Packet p = LogIn(null, Enter("root", "root-pass"));
 			Assert.True(p.GetBoolean("IsRoot"));
 			Assert.Equal(new[] { "FormLoginUser" }, Seen);
