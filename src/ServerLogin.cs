@@ -95,7 +95,7 @@ namespace Library
 
 						bool is_root = false;
 						if (obj_guid.Length == 0) is_root = true;
-						if (String.Compare(db_login_password, login_password, true) == 0)
+						if (String.Compare(db_login_password, login_password, StringComparison.Ordinal) == 0)
 						{
 							bool ok = true;
 

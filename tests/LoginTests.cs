@@ -26,6 +26,7 @@ namespace Tests
 
 		[Theory]
 		[InlineData("ann", "wrong", "The login name or password is not valid.")]
+		[InlineData("ann", "ANN-PASS", "The login name or password is not valid.")]
 		[InlineData("nobody", "wrong", "The login name or password is not valid.")]
 		[InlineData("carl", "carl-pass", "This login is disabled.")]
 		[InlineData("dora", "dora-pass", "This login is disabled.")]
