@@ -338,6 +338,7 @@ namespace Library
 
 			// show
 			form.ShowDialog(parent_form);
+			form.Dispose();
 
 		}
 
@@ -472,6 +473,7 @@ namespace Library
 				break;
 
 			}
+			form.Dispose();
 
 		}
 

@@ -27,7 +27,9 @@ namespace LibMyMessage
 				form.PictureIcon.Image = p_icon[(int)icon / 16].ToBitmap();
 
 			// show
-			return form.ShowDialog(parent_form);
+			DialogResult res = form.ShowDialog(parent_form);
+			form.Dispose();
+			return res;
 		}
 	}
 

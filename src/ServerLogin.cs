@@ -225,6 +225,7 @@ namespace Library
 				}
 				break;
 			}
+			dlg.Dispose();
 			return session;
 		}
 
