@@ -537,9 +537,9 @@ namespace Library
 			t_body += "<p>Login Information</p>";
 			t_body += "<br/>\r\n";
 			t_body += "<table border=\"0\" cellpadding=\"4\" cellspacing=\"4\">";
-			t_body += "<tr><td><b>User Name</b></td><td>" + t_host + "</td></tr>\r\n";
-			t_body += "<tr><td><b>Login Name</b></td><td>" + t_login_name + "</td></tr>\r\n";
-			t_body += "<tr><td><b>Login Password</b></td><td>" + t_login_password + "</td></tr>\r\n";
+			t_body += "<tr><td><b>User Name</b></td><td>" + System.Net.WebUtility.HtmlEncode(t_host) + "</td></tr>\r\n";
+			t_body += "<tr><td><b>Login Name</b></td><td>" + System.Net.WebUtility.HtmlEncode(t_login_name) + "</td></tr>\r\n";
+			t_body += "<tr><td><b>Login Password</b></td><td>" + System.Net.WebUtility.HtmlEncode(t_login_password) + "</td></tr>\r\n";
 			t_body += "</table>";
 			string t_reply = string.Empty;
 
