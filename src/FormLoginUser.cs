@@ -508,8 +508,7 @@ namespace Library
 			else
 			{
 				// build user string
-				string t_row = (string)v_row[0];
-				t_user = t_row;
+				t_user = (string)v_row[0];
 			}
 			return t_user;
 		}
@@ -541,7 +540,6 @@ namespace Library
 			t_body += "<tr><td><b>Login Name</b></td><td>" + System.Net.WebUtility.HtmlEncode(t_login_name) + "</td></tr>\r\n";
 			t_body += "<tr><td><b>Login Password</b></td><td>" + System.Net.WebUtility.HtmlEncode(t_login_password) + "</td></tr>\r\n";
 			t_body += "</table>";
-			string t_reply = string.Empty;
 
 			// manager
 			ManagerObj t_mgr = p_setup.GetManager();
@@ -552,15 +550,13 @@ namespace Library
 			// send request
 			XmlDocument o_xd = new XmlDocument();
 			o_xd.XmlResolver = null;
-			string t_gate = my_gate;
-			string t_key = my_key;
 			string t_service = "Broadcast";
 			string t_command = "MailBack";
 
 			// data
 			string t_data = string.Empty +
 				"<Data>\r\n" +
-				"	<Gate Data=\"" + t_gate + "\" />\r\n" +
+				"	<Gate Data=\"" + my_gate + "\" />\r\n" +
 				"	<Service Data=\"" + t_service + "\" />\r\n" +
 				"	<Command Data=\"" + t_command + "\" />\r\n" +
 				"	<Parameter>\r\n" +
@@ -571,7 +567,6 @@ namespace Library
 				"		<Body>\r\n" +
 				Convert.ToBase64String((new UTF8Encoding()).GetBytes(t_body)) +
 				"		</Body>\r\n" +
-				t_reply +
 				"	</Parameter>\r\n" +
 				"</Data>\r\n";
 
@@ -580,7 +575,7 @@ namespace Library
 			t_data = t_data.Replace("\t", string.Empty);
 
 			// encode
-			string t_code = Convert.ToBase64String(new MD5CryptoServiceProvider().ComputeHash((new UTF8Encoding()).GetBytes(t_data + t_key)));
+			string t_code = Convert.ToBase64String(new MD5CryptoServiceProvider().ComputeHash((new UTF8Encoding()).GetBytes(t_data + my_key)));
 
 			// web request
 			o_xd.LoadXml(t_mgr.Service(t_data, t_code));

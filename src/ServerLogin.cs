@@ -190,24 +190,21 @@ namespace Library
 						}
 						if (subscription_invalid)
 						{
-							string sys_name = system_name;
 							string heading = dlg.TableMess.Table["SubInvalid"];
-							dlg.SubscriptionStatus(parent_form, parent_init, heading, sys_name);
+							dlg.SubscriptionStatus(parent_form, parent_init, heading, system_name);
 						}
 						else if (subscription_expired)
 						{
-							string sys_name = system_name;
 							string heading = dlg.TableMess.Table["SubExpired"];
-							dlg.SubscriptionStatus(parent_form, parent_init, heading, sys_name);
+							dlg.SubscriptionStatus(parent_form, parent_init, heading, system_name);
 						}
 						else
 						{
 							if (subscription_warn_days > 0)
 							{
-								string sys_name = system_name;
 								string heading = dlg.TableMess.Table["SubWarn"];
 								heading = heading.Replace("$Days", subscription_warn_days.ToString());
-								dlg.SubscriptionStatus(parent_form, parent_init, heading, sys_name);
+								dlg.SubscriptionStatus(parent_form, parent_init, heading, system_name);
 							}
 							session = p;
 						}
