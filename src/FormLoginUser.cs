@@ -522,7 +522,7 @@ namespace Library
 			// split user data
 			string[] p_user = user.Split(new char [] { '\t' } );
 
-			string t_host = p_user[1];
+			string t_user_name = p_user[1];
 			string t_login_name = p_user[2];
 			string t_login_password = p_user[3];
 			string t_personal_email = p_user[4];
@@ -531,12 +531,12 @@ namespace Library
 			string t_from = "tech.support@vendor.example";
 			string t_to = t_personal_email;
 			string t_cc = string.Empty;
-			string t_subject = "Login Information - " + t_host;
+			string t_subject = "Login Information - " + t_user_name;
 			string t_body = string.Empty;
 			t_body += "<p>Login Information</p>";
 			t_body += "<br/>\r\n";
 			t_body += "<table border=\"0\" cellpadding=\"4\" cellspacing=\"4\">";
-			t_body += "<tr><td><b>User Name</b></td><td>" + System.Net.WebUtility.HtmlEncode(t_host) + "</td></tr>\r\n";
+			t_body += "<tr><td><b>User Name</b></td><td>" + System.Net.WebUtility.HtmlEncode(t_user_name) + "</td></tr>\r\n";
 			t_body += "<tr><td><b>Login Name</b></td><td>" + System.Net.WebUtility.HtmlEncode(t_login_name) + "</td></tr>\r\n";
 			t_body += "<tr><td><b>Login Password</b></td><td>" + System.Net.WebUtility.HtmlEncode(t_login_password) + "</td></tr>\r\n";
 			t_body += "</table>";
@@ -583,8 +583,8 @@ namespace Library
 			{
 				// error
 				string t_head = TableMess.Table["ErrHeading"];
-				string t_body1 = TableMess.Table["ErrEMailFail"];
-				MyMessageBox.Show(this, t_body1, t_head, 
+				string t_mess = TableMess.Table["ErrEMailFail"];
+				MyMessageBox.Show(this, t_mess, t_head, 
 					MessageBoxButtons.OK, MessageBoxIcon.Exclamation, 
 					f_scale, LangDocument.Document.DocumentElement);
 			}
@@ -592,8 +592,8 @@ namespace Library
 			{
 				// message box
 				string t_head = TableMess.Table["EMailHeading"];
-				string t_body1 = TableMess.Table["EMailSent"];
-				MyMessageBox.Show(this, t_body1, t_head, 
+				string t_mess = TableMess.Table["EMailSent"];
+				MyMessageBox.Show(this, t_mess, t_head, 
 					MessageBoxButtons.OK, MessageBoxIcon.Asterisk, 
 					f_scale, LangDocument.Document.DocumentElement);
 

@@ -73,8 +73,8 @@ namespace Library
 					}
 					else
 					{
-						string col = (string)list[0];
-						string[] parts = col.Split('\t');
+						string row = (string)list[0];
+						string[] parts = row.Split('\t');
 						string obj_table = parts[1];
 						string obj_guid = parts[2];
 						string db_login_password = parts[5];
